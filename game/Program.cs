@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using UniRx;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 public static class Program
 {
@@ -24,7 +23,7 @@ public static class Program
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Host.Scenes[0] = SampleScene.Build;
-        SceneManager.LoadScene(0);
+        Host.Load(0);
     }
 
     public static string Command(string line)
@@ -42,10 +41,10 @@ public static class Program
                     Input.mousePosition = Get<Camera>("Camera").WorldToScreenPoint(new Vector3(float.Parse(words[1]), float.Parse(words[2])));
                     return null;
                 case ["mouse", "down" or "up"]:
-                    Input.SetMouseButton(words[1] == "down");
+                    Input.MouseHeld = words[1] == "down";
                     return null;
                 case ["key", "r"]:
-                    Input.PressKey(KeyCode.R);
+                    Input.KeysDown.Add(KeyCode.R);
                     return null;
                 case ["wait", _]:
                     for (double end = Host.Time + float.Parse(words[1]) - 0.01; Host.Time < end;)
@@ -63,12 +62,7 @@ public static class Program
 
     public static GameObject Find(string name) => Host.Objects.FirstOrDefault(o => o.name == name);
 
-    public static T Get<T>(string name)
-    {
-        T component = default;
-        Find(name)?.TryGetComponent(out component);
-        return component;
-    }
+    public static T Get<T>(string name) => Find(name) is GameObject found && found.TryGetComponent(out T component) ? component : default;
 
     private static string State()
     {

@@ -1,4 +1,4 @@
-// Scene 0 as the engine would load it, built in code: each object, its components and their serialized fields, set by name.
+// Scene 0 built in code as the engine would load it: objects, components and serialized fields set by name.
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
@@ -9,7 +9,7 @@ public static class SampleScene
 {
     public static void Build()
     {
-        GameObject camera = Make("Camera", null, 0, 0, -10);
+        GameObject camera = Make("Camera", null, 0, -10);
         Camera mainCamera = camera.AddComponent<Camera>();
         mainCamera.orthographicSize = 20;
         camera.AddComponent<Player>().With(("_mainCamera", mainCamera));
@@ -17,7 +17,7 @@ public static class SampleScene
         GameObject svin = Make("Svin");
         svin.layer = 8;
         Transform body = Make("Body", svin.transform).transform, head = Make("Head", svin.transform).transform;
-        Unit unit = svin.AddComponent<Unit>().With((FactionField, Faction.Player), ("_maxHp", new ReactiveProperty<float>(100)), ("_destroyOnKill", false));
+        Unit unit = svin.AddComponent<Unit>().With(("<Faction>k__BackingField", Faction.Player), ("_maxHp", new ReactiveProperty<float>(100)), ("_destroyOnKill", false));
         svin.AddComponent<Collider2D>();
         svin.AddComponent<Fly>().With(("_unit", unit), ("_rb", svin.AddComponent<Rigidbody2D>()), ("_body", body), ("_head", head),
             ("_flipper", svin.AddComponent<SpriteFlipper>().With(("_flipped", new[] { body, head }), ("_root", svin.transform))));
@@ -28,7 +28,7 @@ public static class SampleScene
 
         GameObject building = Make("Building", null, 6);
         building.AddComponent<Collider2D>().radius = 1;
-        building.AddComponent<Building>().With((FactionField, Faction.Neutral), ("_maxHp", new ReactiveProperty<float>(200)),
+        building.AddComponent<Building>().With(("<Faction>k__BackingField", Faction.Neutral), ("_maxHp", new ReactiveProperty<float>(200)),
             ("_autoDestroy", building.AddComponent<AutoDestroy>().With(("_playInAwake", false))));
 
         Transform prefabs = Make("Prefabs").transform;
@@ -48,13 +48,11 @@ public static class SampleScene
         Make("DeathTempRestart").AddComponent<DeathTempRestart>().With(("_svin", unit), ("_deathNote", deathNote));
     }
 
-    private const string FactionField = "<Faction>k__BackingField";
-
-    private static GameObject Make(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
+    private static GameObject Make(string name, Transform parent = null, float x = 0, float z = 0)
     {
         var gameObject = new GameObject(name);
         gameObject.transform.SetParent(parent);
-        gameObject.transform.localPosition = new Vector3(x, y, z);
+        gameObject.transform.localPosition = new Vector3(x, 0, z);
         return gameObject;
     }
 

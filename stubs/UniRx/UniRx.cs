@@ -5,68 +5,55 @@ using System.Reactive.Disposables;
 using System.Reactive.Subjects;
 using UnityEngine;
 
-namespace UniRx
+namespace UniRx;
+
+public interface IReadOnlyReactiveProperty<T> : IObservable<T>
 {
-    public interface IReadOnlyReactiveProperty<T> : IObservable<T>
+    T Value { get; }
+}
+
+[Serializable]
+public class ReactiveProperty<T>(T value) : IReadOnlyReactiveProperty<T>
+{
+    [SerializeField] private T _value = value;
+    private readonly Subject<T> _changed = new();
+
+    public ReactiveProperty() : this(default)
     {
-        T Value { get; }
     }
 
-    [Serializable]
-    public class ReactiveProperty<T> : IReadOnlyReactiveProperty<T>
+    public T Value
     {
-        [SerializeField] private T _value;
-        private readonly Subject<T> _changed = new();
-
-        public ReactiveProperty()
+        get => _value;
+        set
         {
-        }
-
-        public ReactiveProperty(T value)
-        {
-            _value = value;
-        }
-
-        public T Value
-        {
-            get => _value;
-            set
+            if (EqualityComparer<T>.Default.Equals(_value, value) is false)
             {
-                if (EqualityComparer<T>.Default.Equals(_value, value))
-                {
-                    return;
-                }
                 _value = value;
                 _changed.OnNext(value);
             }
         }
-
-        public IDisposable Subscribe(IObserver<T> observer)
-        {
-            observer.OnNext(_value);
-            return _changed.Subscribe(observer);
-        }
     }
 
-    public static class ObservableExtensions
+    public IDisposable Subscribe(IObserver<T> observer)
     {
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext) => System.ObservableExtensions.Subscribe(source, onNext);
-
-        public static void AddTo(this IDisposable disposable, Component component)
-        {
-            GameObject owner = component.gameObject;
-            if (owner.TryGetComponent(out Disposer disposer) is false)
-            {
-                disposer = owner.AddComponent<Disposer>();
-            }
-            disposer.Disposables.Add(disposable);
-        }
+        observer.OnNext(_value);
+        return _changed.Subscribe(observer);
     }
+}
 
-    internal class Disposer : MonoBehaviour
-    {
-        internal readonly CompositeDisposable Disposables = new();
+public static class ObservableExtensions
+{
+    public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext) => System.ObservableExtensions.Subscribe(source, onNext);
 
-        private void OnDestroy() => Disposables.Dispose();
-    }
+    // Disposes it when the component's GameObject is destroyed.
+    public static void AddTo(this IDisposable disposable, Component component) =>
+        (component.gameObject.TryGetComponent(out Disposer disposer) ? disposer : component.gameObject.AddComponent<Disposer>()).Disposables.Add(disposable);
+}
+
+internal class Disposer : MonoBehaviour
+{
+    internal readonly CompositeDisposable Disposables = new();
+
+    private void OnDestroy() => Disposables.Dispose();
 }

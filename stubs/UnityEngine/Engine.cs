@@ -14,31 +14,24 @@ public static class Time
     public static float fixedDeltaTime => 0.02f;
 }
 
-// The host sets the axes, the mouse, its left button and the keys pressed.
+// The host sets the axes, the mouse, whether its left button is held, and the keys pressed this frame.
 public static class Input
 {
     public static readonly Dictionary<string, float> Axes = new();
+    public static readonly HashSet<KeyCode> KeysDown = new();
     public static Vector3 mousePosition;
-    private static bool _mouse, _mouseDown, _mouseUp;
-    private static readonly HashSet<KeyCode> _keysDown = new();
+    public static bool MouseHeld;
+    private static bool _mouseWasHeld;
 
     public static float GetAxis(string axis) => Axes.GetValueOrDefault(axis);
-    public static bool GetMouseButtonDown(int button) => button == 0 && _mouseDown;
-    public static bool GetMouseButtonUp(int button) => button == 0 && _mouseUp;
-    public static bool GetKeyDown(KeyCode key) => _keysDown.Contains(key);
-    public static void PressKey(KeyCode key) => _keysDown.Add(key);
-
-    public static void SetMouseButton(bool held)
-    {
-        _mouseDown |= held && _mouse is false;
-        _mouseUp |= held is false && _mouse;
-        _mouse = held;
-    }
+    public static bool GetMouseButtonDown(int button) => button == 0 && MouseHeld && _mouseWasHeld is false;
+    public static bool GetMouseButtonUp(int button) => button == 0 && MouseHeld is false && _mouseWasHeld;
+    public static bool GetKeyDown(KeyCode key) => KeysDown.Contains(key);
 
     internal static void EndFrame()
     {
-        _mouseDown = _mouseUp = false;
-        _keysDown.Clear();
+        _mouseWasHeld = MouseHeld;
+        KeysDown.Clear();
     }
 }
 
@@ -46,11 +39,10 @@ public static class Input
 public class Camera : Component
 {
     public float orthographicSize = 5;
-    private static readonly Vector3 _screenCenter = new(960, 540);
-    private Vector3 PixelsPerUnit => new(540 / orthographicSize, 540 / orthographicSize, 1);
+    private float Zoom => 540 / orthographicSize;
 
-    public Vector3 WorldToScreenPoint(Vector3 world) => Vector3.Scale(world - transform.position, PixelsPerUnit) + _screenCenter;
-    public Vector3 ScreenToWorldPoint(Vector3 screen) => Vector3.Scale(screen - _screenCenter, new(1 / PixelsPerUnit.x, 1 / PixelsPerUnit.y, 1)) + transform.position;
+    public Vector3 WorldToScreenPoint(Vector3 p) => new((p.x - transform.position.x) * Zoom + 960, (p.y - transform.position.y) * Zoom + 540, p.z - transform.position.z);
+    public Vector3 ScreenToWorldPoint(Vector3 p) => new((p.x - 960) / Zoom + transform.position.x, (p.y - 540) / Zoom + transform.position.y, p.z + transform.position.z);
 }
 
 public class WaitForSeconds(float seconds)

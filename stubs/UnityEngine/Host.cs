@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's player loop, the host's own part that the game does not call:
-// the scenes by build index, the live objects, and Frame, which plays one frame of 0.02 s.
+// Stand-in for the Unity engine's player loop, the host's own part: scenes by build index, and Frame, one frame of 0.02 s.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,21 +25,26 @@ public static class Host
         if (_sceneToLoad is int index)
         {
             _sceneToLoad = null;
-            Objects.ToList().ForEach(Remove);
-            Scenes[index]();
+            Load(index);
         }
         Send("Awake", 0);
         Send("Start", 1);
         Send("FixedUpdate", 2);
         Step();
         Send("Update", 2);
-        List<(MonoBehaviour owner, IEnumerator routine, double due)> routines = _routines;
+        var routines = _routines;
         _routines = routines.Where(r => r.owner && Time + 1e-6 < r.due).ToList();
         routines.Where(r => r.owner && Time + 1e-6 >= r.due).ToList().ForEach(r => Run(r.owner, r.routine));
         Send("LateUpdate", 2);
         _toDestroy.ForEach(Remove);
         _toDestroy.Clear();
         Input.EndFrame();
+    }
+
+    public static void Load(int sceneBuildIndex)
+    {
+        Objects.ToList().ForEach(Remove);
+        Scenes[sceneBuildIndex]();
     }
 
     internal static void Run(MonoBehaviour owner, IEnumerator routine)
@@ -65,15 +69,9 @@ public static class Host
     }
 
     // By name, private too, the most derived first.
-    private static void Send(MonoBehaviour behaviour, string message, params object[] arguments)
-    {
-        MethodInfo method = null;
-        for (Type t = behaviour.GetType(); method is null && t != typeof(MonoBehaviour); t = t.BaseType)
-        {
-            method = t.GetMethod(message, Declared);
-        }
-        method?.Invoke(behaviour, arguments);
-    }
+    private static void Send(MonoBehaviour behaviour, string message, params object[] arguments) => Method(behaviour.GetType(), message)?.Invoke(behaviour, arguments);
+
+    private static MethodInfo Method(Type type, string name) => type == typeof(MonoBehaviour) ? null : type.GetMethod(name, Declared) ?? Method(type.BaseType, name);
 
     private static void Step()
     {
@@ -109,8 +107,7 @@ public static class Host
 
     internal static IEnumerable<FieldInfo> Fields(Type type) => type is null ? [] : type.GetFields(Declared).Concat(Fields(type.BaseType));
 
-    // Copies the tree with its names, layers, activeSelf and transforms; each component is made new and
-    // gets its original's serialized fields, references into the tree pointing at their copies.
+    // New components get their originals' serialized fields; references into the tree point at the copies.
     internal static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
     {
         var copies = new Dictionary<Object, Object>();
@@ -131,21 +128,17 @@ public static class Host
         return clone;
     }
 
-    private static void CopyFields(object from, object to, Dictionary<Object, Object> copies)
+    private static object CopyFields(object from, object to, Dictionary<Object, Object> copies)
     {
         foreach (FieldInfo field in Fields(from.GetType()).Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField))))
         {
-            object value = field.GetValue(from);
-            if (value is Object o)
+            field.SetValue(to, field.GetValue(from) switch
             {
-                value = copies.GetValueOrDefault(o, o);
-            }
-            else if (value is not null and not IEnumerable && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute)))
-            {
-                value = Activator.CreateInstance(value.GetType());
-                CopyFields(field.GetValue(from), value, copies);
-            }
-            field.SetValue(to, value);
+                Object o => copies.GetValueOrDefault(o, o),
+                object value and not IEnumerable when value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute)) => CopyFields(value, Activator.CreateInstance(value.GetType()), copies),
+                var value => value,
+            });
         }
+        return to;
     }
 }

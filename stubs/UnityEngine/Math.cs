@@ -3,16 +3,9 @@ using System;
 
 namespace UnityEngine;
 
-public struct Vector3
+public struct Vector3(float x, float y, float z = 0)
 {
-    public float x, y, z;
-
-    public Vector3(float x, float y, float z = 0)
-    {
-        this.x = x;
-        this.y = y;
-        this.z = z;
-    }
+    public float x = x, y = y, z = z;
 
     public static Vector3 up => new(0, 1);
     public float magnitude => MathF.Sqrt(Dot(this, this));
@@ -27,15 +20,9 @@ public struct Vector3
     public static implicit operator Vector3(Vector2 v) => new(v.x, v.y);
 }
 
-public struct Vector2
+public struct Vector2(float x, float y)
 {
-    public float x, y;
-
-    public Vector2(float x, float y)
-    {
-        this.x = x;
-        this.y = y;
-    }
+    public float x = x, y = y;
 
     public float magnitude => ((Vector3)this).magnitude;
     public Vector2 normalized => ((Vector3)this).normalized;

@@ -27,7 +27,6 @@ public class GameObject : Object
 {
     public int layer;
     internal readonly List<Component> _components = new();
-    private bool _active = true;
 
     public GameObject(string name)
     {
@@ -37,18 +36,14 @@ public class GameObject : Object
     }
 
     public Transform transform { get; private set; }
-    public bool activeSelf => _active;
-    public bool activeInHierarchy => _active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
+    public bool activeSelf { get; private set; } = true;
+    public bool activeInHierarchy => activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
-    public void SetActive(bool value) => _active = value;
+    public void SetActive(bool value) => activeSelf = value;
 
     public T AddComponent<T>() where T : Component => (T)Add(typeof(T));
 
-    public bool TryGetComponent<T>(out T component)
-    {
-        component = _components.OfType<T>().FirstOrDefault();
-        return component != null;
-    }
+    public bool TryGetComponent<T>(out T component) => (component = _components.OfType<T>().FirstOrDefault()) != null;
 
     internal Component Add(Type type)
     {
