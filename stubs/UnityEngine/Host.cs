@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's player loop, the host's own part: scenes by build index, and Frame, one frame of 0.02 s.
+// Stand-in for the Unity engine's player loop: the host's own part, none of it called by the game. Scenes by build index; Frame plays 0.02 s.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's scene loading: the scene is built again at the start of the next frame.
+// Stand-in for the Unity engine's scene loading, only what the game calls: the scene is built again at the next frame's start.
 namespace UnityEngine.SceneManagement;
 
 public static class SceneManager
