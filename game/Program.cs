@@ -1,5 +1,6 @@
 // The host's loop: typed commands set the input and play frames; each wait prints the state.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UniRx;
@@ -64,12 +65,13 @@ public static class Program
 
     public static T Get<T>(string name) => Find(name) is GameObject found && found.TryGetComponent(out T component) ? component : default;
 
+    public static IEnumerable<Transform> Rockets() => Host.Objects.Where(o => o.name == "Rocket" && o.activeInHierarchy && o.TryGetComponent(out Unit rocket) && rocket.IsAlive.Value).Select(o => o.transform);
+
     private static string State()
     {
         Unit svin = Get<Unit>("Svin"), building = Get<Unit>("Building");
         var power = (ReactiveProperty<float>)Host.Fields(typeof(Laser)).First(f => f.Name == "_power").GetValue(Get<Laser>("Svin"));
-        var rockets = Host.Objects.Where(o => o.name == "Rocket" && o.activeInHierarchy && o.TryGetComponent(out Unit rocket) && rocket.IsAlive.Value)
-            .Select(o => $" ({o.transform.position.x:F1}, {o.transform.position.y:F1})").ToList();
+        var rockets = Rockets().Select(t => $" ({t.position.x:F1}, {t.position.y:F1})").ToList();
         return $"t={Host.Time:F2} svin=({svin.transform.position.x:F2}, {svin.transform.position.y:F2}) hp={svin.HP.Value:0}/{svin.MaxHP.Value:0} "
             + $"hpbar={Find("HealthBarFill").transform.localScale.x:F2} power={power.Value:F2} powerbar={Find("PowerBarFill").transform.localScale.x:F2} "
             + $"laser={(Find("LaserVisual").activeSelf ? "on" : "off")} timer={Get<TMPro.TMP_Text>("Timer").text} rockets={rockets.Count}{string.Concat(rockets)} "

@@ -34,8 +34,7 @@ public class GameTests
 
     private static Transform UntilRocket(System.Func<Vector3, bool> where)
     {
-        Transform Find() => Host.Objects.Select(o => o.transform)
-            .FirstOrDefault(t => t.gameObject.name == "Rocket" && t.gameObject.activeInHierarchy && Get<Unit>(t).IsAlive.Value && where(t.position));
+        Transform Find() => Program.Rockets().FirstOrDefault(t => where(t.position));
         Until(() => Find());
         return Find();
     }

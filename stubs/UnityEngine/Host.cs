@@ -77,8 +77,9 @@ public static class Host
     {
         Active().OfType<Rigidbody2D>().Where(b => b.simulated).ToList().ForEach(b => b.MovePosition(b.position + b.linearVelocity * UnityEngine.Time.fixedDeltaTime));
         List<Collider2D> circles = Colliders().ToList();
+        HashSet<Collider2D> simulated = circles.Where(c => c.gameObject.TryGetComponent(out Rigidbody2D body) && body.simulated).ToHashSet();
         HashSet<(Collider2D a, Collider2D b)> touching = circles.SelectMany((a, i) => circles.Skip(i + 1).Select(b => (a, b)))
-            .Where(p => (Simulated(p.a) || Simulated(p.b)) && (p.a.transform.position - p.b.transform.position).magnitude < p.a.radius + p.b.radius).ToHashSet();
+            .Where(p => (simulated.Contains(p.a) || simulated.Contains(p.b)) && (p.a.transform.position - p.b.transform.position).magnitude < p.a.radius + p.b.radius).ToHashSet();
         foreach (var (a, b) in touching.Except(_touching))
         {
             Collide(a, b);
@@ -86,8 +87,6 @@ public static class Host
         }
         _touching = touching;
     }
-
-    private static bool Simulated(Collider2D circle) => circle.gameObject.TryGetComponent(out Rigidbody2D body) && body.simulated;
 
     private static void Collide(Collider2D self, Collider2D other) => self.gameObject._components.OfType<MonoBehaviour>().ToList().ForEach(b => Send(b, "OnCollisionEnter2D", new Collision2D { gameObject = other.gameObject }));
 
