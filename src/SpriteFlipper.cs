@@ -11,14 +11,14 @@ public class SpriteFlipper : MonoBehaviour
     {
         Vector3 targetVector = target - _root.position;
         // Sign of the dot product tells whether the target is ahead of or behind _root.
-        float cos = Vector3.Dot(_root.right, targetVector);
+        float dot = Vector3.Dot(_root.right, targetVector);
 
-        foreach (var o in _flipped)
+        foreach (Transform flipped in _flipped)
         {
-            o.transform.localScale = new Vector3(cos > 0 ? 1 : -1, 1, 1);
+            flipped.localScale = new Vector3(dot > 0 ? 1 : -1, 1, 1);
         }
 
         // Exactly perpendicular counts as flipped, matching the -1 scale chosen above.
-        IsFlipped = cos <= 0;
+        IsFlipped = dot <= 0;
     }
 }
