@@ -61,12 +61,12 @@ public class Laser : MonoBehaviour
         }
 
         // Uses the hit from the last FixedUpdate; when nothing was hit the beam draws full length.
-        float maxDistance = _hit.collider ? _hit.distance : _maxDistance;
+        float beamLength = _hit.collider ? _hit.distance : _maxDistance;
         // The visual is centred halfway along the beam and stretched on X, so it must have unit
         // length along its own X.
-        _laserVisualTransform.position = _laserSource.position + Direction * maxDistance * 0.5f;
+        _laserVisualTransform.position = _laserSource.position + Direction * beamLength * 0.5f;
         _laserVisualTransform.rotation = _laserSource.rotation;
-        _laserVisualTransform.localScale = new Vector3(maxDistance, 1, 1);
+        _laserVisualTransform.localScale = new Vector3(beamLength, 1, 1);
     }
 
     private void FixedUpdate()
@@ -92,7 +92,7 @@ public class Laser : MonoBehaviour
 
         if (_hit.collider != null)
         {
-            if (_hit.collider.gameObject.TryGetComponent<Health>(out Health health))
+            if (_hit.collider.gameObject.TryGetComponent(out Health health))
             {
                 // Damage is per second: 10 over a 0.02 s step deals 0.2.
                 health.DealDamage(_damage * Time.fixedDeltaTime);
