@@ -37,11 +37,9 @@ public class Fly : MonoBehaviour
         _currentSpeed = Vector2.MoveTowards(_currentSpeed, desiredVelocity, _acceleration * Time.fixedDeltaTime);
         _rb.MovePosition(_rb.position + _currentSpeed * Time.fixedDeltaTime);
 
-        float speedMagnitude = _currentSpeed.magnitude;
-
         // Tilts the body toward travel in proportion to speed: upright when still, fully aligned
         // at _maxSpeed.
-        _body.up = Vector2.Lerp(Vector3.up, _currentSpeed.normalized, speedMagnitude / _maxSpeed);
+        _body.up = Vector2.Lerp(Vector3.up, _currentSpeed.normalized, _currentSpeed.magnitude / _maxSpeed);
     }
 
     private void Update()
