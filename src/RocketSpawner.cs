@@ -30,7 +30,7 @@ public class RocketSpawner : MonoBehaviour
 
         // Random offset normalized to _radius spawns on a circle around _svin; a zero vector would
         // spawn on it.
-        Rocket rocket = Instantiate(_rocketPrefabs[Random.Range(0, _rocketPrefabs.Count)], _svin.position + new Vector3(Random.Range(-1, 1f), Random.Range(- 1f, 1f), 0).normalized * _radius, default);
+        Rocket rocket = Instantiate(_rocketPrefabs[Random.Range(0, _rocketPrefabs.Count)], _svin.position + new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), 0).normalized * _radius, default);
         rocket.SetTarget(_svin);
         rocket.transform.right = (_svin.position - rocket.transform.position).normalized;
 

@@ -12,6 +12,6 @@ public class Unit : Health
         base.Awake();
 
         // _autoDestroy is used only when _destroyOnKill is set.
-        IsAlive.Subscribe(isAlive => { if ( isAlive is false && _destroyOnKill) { _autoDestroy.Play(); } }).AddTo(this);
+        IsAlive.Subscribe(isAlive => { if (isAlive is false && _destroyOnKill) { _autoDestroy.Play(); } }).AddTo(this);
     }
 }
